@@ -37,6 +37,16 @@ public static class Program
         return crouch;
     }
 
+    // Steps a coroutine as Unity does, waiting out each WaitForSeconds; step runs at each wait.
+    public static void Run(IEnumerator routine, Action step)
+    {
+        while (routine.MoveNext())
+        {
+            step();
+            Time.time += ((WaitForSeconds)routine.Current).seconds;
+        }
+    }
+
     public static void Main()
     {
         GameObject blast = new GameObject();
@@ -45,12 +55,7 @@ public static class Program
         Box(0).AddComponent<Target>();
         Rigidbody pushed = Box(3).AddComponent<Rigidbody>();
         Box(8).AddComponent<Target>();
-        IEnumerator run = explosion.Start();
-        while (run.MoveNext())
-        {
-            Console.WriteLine($"t={Time.time} emitting {emitter.emit}");
-            Time.time += ((WaitForSeconds)run.Current).seconds;
-        }
+        Run(explosion.Start(), () => Console.WriteLine($"t={Time.time} emitting {emitter.emit}"));
         Console.WriteLine($"t={Time.time} emitting {emitter.emit}, pushed box velocity x={pushed.velocity.x}");
         Time.time += explosion.explosionTimeout;
         Console.WriteLine($"t={Time.time} explosion there: {(bool)blast}");

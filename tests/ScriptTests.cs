@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 using Xunit;
 
@@ -20,12 +19,7 @@ public class ScriptTests
             blast.AddComponent<ParticleEmitter>();
         }
         Explosion explosion = blast.AddComponent<Explosion>();
-        IEnumerator run = explosion.Start();
-        while (run.MoveNext())
-        {
-            Assert.True(explosion.particleEmitter.emit);
-            Time.time += ((WaitForSeconds)run.Current).seconds;
-        }
+        Program.Run(explosion.Start(), () => Assert.True(explosion.particleEmitter.emit));
         return explosion;
     }
 
