@@ -38,11 +38,11 @@ public class Crouch : MonoBehaviour
     {
         // Speed comes from the previous frame's state, so a change from crouch or shift takes
         // effect one frame later.
-        if ((crouching))
+        if (crouching)
         {
             speed = crouchSpeed;
         }
-        else if ((walkslow))
+        else if (walkslow)
         {
             speed = runSpeed;
         }
@@ -50,11 +50,11 @@ public class Crouch : MonoBehaviour
         {
             speed = walkSpeed;
         }
-        if ((Input.GetKey("left shift") || Input.GetKey("right shift")))
+        if (Input.GetKey("left shift") || Input.GetKey("right shift"))
         {
             // Shift is ignored while crouching, and crouching still wins in the speed choice
             // above.
-            if ((!crouching))
+            if (!crouching)
             {
                 walkslow = true;
             }
@@ -63,23 +63,23 @@ public class Crouch : MonoBehaviour
         {
             walkslow = false;
         }
-        if ((Input.GetButtonDown("Crouch")))
+        if (Input.GetButtonDown("Crouch"))
         {
-            if ((crouching))
+            if (crouching)
             {
                 stopCrouching();
                 // Returning skips the camera step and the speed write for this frame.
                 return;
             }
-            if ((!crouching))
+            if (!crouching)
             {
                 crouch();
             }
         }
-        if ((crouching))
+        if (crouching)
         {
-            if ((mainCamera.transform.localPosition.y <= crouchingHeight)) {}
-            else if (((mainCamera.transform.localPosition.y - crouchHeight * Time.deltaTime * 8) >= crouchingHeight))
+            if (mainCamera.transform.localPosition.y <= crouchingHeight) {}
+            else if (mainCamera.transform.localPosition.y - crouchHeight * Time.deltaTime * 8 >= crouchingHeight)
             {
                 mainCamera.transform.localPosition = new Vector3(mainCamera.transform.localPosition.x, (mainCamera.transform.localPosition.y - crouchHeight * Time.deltaTime * 8), mainCamera.transform.localPosition.z);
             }
@@ -88,8 +88,8 @@ public class Crouch : MonoBehaviour
                 mainCamera.transform.localPosition = new Vector3(mainCamera.transform.localPosition.x, crouchingHeight, mainCamera.transform.localPosition.z);
             }
         }
-        else if ((mainCamera.transform.localPosition.y >= standingHeight)) {}
-        else if (((mainCamera.transform.localPosition.y + crouchHeight * Time.deltaTime * 8) <= standingHeight))
+        else if (mainCamera.transform.localPosition.y >= standingHeight) {}
+        else if (mainCamera.transform.localPosition.y + crouchHeight * Time.deltaTime * 8 <= standingHeight)
         {
             mainCamera.transform.localPosition = new Vector3(mainCamera.transform.localPosition.x, mainCamera.transform.localPosition.y + crouchHeight * Time.deltaTime * 8, mainCamera.transform.localPosition.z);
         }
