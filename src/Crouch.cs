@@ -105,15 +105,15 @@ public class Crouch : MonoBehaviour
     /// </summary>
     public virtual void crouch()
     {
-        ((CharacterController)GetComponent(typeof(CharacterController))).height = ((CharacterController)GetComponent(typeof(CharacterController))).height - crouchHeight;
-        ((CharacterController)GetComponent(typeof(CharacterController))).center = ((CharacterController)GetComponent(typeof(CharacterController))).center - new Vector3(0, crouchHeight / 2, 0);
+        ((CharacterController)GetComponent(typeof(CharacterController))).height -= crouchHeight;
+        ((CharacterController)GetComponent(typeof(CharacterController))).center -= new Vector3(0, crouchHeight / 2, 0);
         crouching = true;
     }
 
     public virtual void stopCrouching()
     {
         crouching = false;
-        ((CharacterController)GetComponent(typeof(CharacterController))).height = ((CharacterController)GetComponent(typeof(CharacterController))).height + crouchHeight;
-        ((CharacterController)GetComponent(typeof(CharacterController))).center = ((CharacterController)GetComponent(typeof(CharacterController))).center + new Vector3(0, crouchHeight / 2, 0);
+        ((CharacterController)GetComponent(typeof(CharacterController))).height += crouchHeight;
+        ((CharacterController)GetComponent(typeof(CharacterController))).center += new Vector3(0, crouchHeight / 2, 0);
     }
 }
