@@ -4,7 +4,7 @@ using UnityEngine;
 public class Crouch : MonoBehaviour
 {
     private float walkSpeed;
-    private float runSpeed;
+    private float slowWalkSpeed;
     private float crouchSpeed;
     private float speed;
     private float crouchHeight;
@@ -18,7 +18,7 @@ public class Crouch : MonoBehaviour
     public Crouch()
     {
         walkSpeed = 8;
-        runSpeed = 5;
+        slowWalkSpeed = 5;
         crouchSpeed = 3;
     }
 
@@ -44,7 +44,7 @@ public class Crouch : MonoBehaviour
         }
         else if (walkslow)
         {
-            speed = runSpeed;
+            speed = slowWalkSpeed;
         }
         else
         {
