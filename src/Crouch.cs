@@ -7,7 +7,7 @@ public class Crouch : MonoBehaviour
     private float slowWalkSpeed;
     private float crouchSpeed;
     private float speed;
-    private float crouchHeight;
+    private float crouchDrop;
     private float crouchingHeight;
     private float standingHeight;
     private bool crouching;
@@ -27,11 +27,11 @@ public class Crouch : MonoBehaviour
         characterMotor = (CharacterMotor)GetComponent(typeof(CharacterMotor));
         mainCamera = GameObject.FindWithTag("MainCamera");
         standingHeight = mainCamera.transform.localPosition.y;
-        // The camera drops to half its standing height, and crouchHeight is the size of that drop:
+        // The camera drops to half its standing height, and crouchDrop is the size of that drop:
         // 1.6 standing gives 0.8 crouching and a 0.8 drop. The collider shrinks by the same
         // amount.
         crouchingHeight = standingHeight / 2;
-        crouchHeight = standingHeight - crouchingHeight;
+        crouchDrop = standingHeight - crouchingHeight;
     }
 
     public virtual void Update()
@@ -79,9 +79,9 @@ public class Crouch : MonoBehaviour
         if (crouching)
         {
             if (mainCamera.transform.localPosition.y <= crouchingHeight) {}
-            else if (mainCamera.transform.localPosition.y - crouchHeight * Time.deltaTime * 8 >= crouchingHeight)
+            else if (mainCamera.transform.localPosition.y - crouchDrop * Time.deltaTime * 8 >= crouchingHeight)
             {
-                mainCamera.transform.localPosition = new Vector3(mainCamera.transform.localPosition.x, (mainCamera.transform.localPosition.y - crouchHeight * Time.deltaTime * 8), mainCamera.transform.localPosition.z);
+                mainCamera.transform.localPosition = new Vector3(mainCamera.transform.localPosition.x, (mainCamera.transform.localPosition.y - crouchDrop * Time.deltaTime * 8), mainCamera.transform.localPosition.z);
             }
             else
             {
@@ -89,9 +89,9 @@ public class Crouch : MonoBehaviour
             }
         }
         else if (mainCamera.transform.localPosition.y >= standingHeight) {}
-        else if (mainCamera.transform.localPosition.y + crouchHeight * Time.deltaTime * 8 <= standingHeight)
+        else if (mainCamera.transform.localPosition.y + crouchDrop * Time.deltaTime * 8 <= standingHeight)
         {
-            mainCamera.transform.localPosition = new Vector3(mainCamera.transform.localPosition.x, mainCamera.transform.localPosition.y + crouchHeight * Time.deltaTime * 8, mainCamera.transform.localPosition.z);
+            mainCamera.transform.localPosition = new Vector3(mainCamera.transform.localPosition.x, mainCamera.transform.localPosition.y + crouchDrop * Time.deltaTime * 8, mainCamera.transform.localPosition.z);
         }
         else
         {
@@ -105,15 +105,15 @@ public class Crouch : MonoBehaviour
     /// </summary>
     public virtual void crouch()
     {
-        ((CharacterController)GetComponent(typeof(CharacterController))).height -= crouchHeight;
-        ((CharacterController)GetComponent(typeof(CharacterController))).center -= new Vector3(0, crouchHeight / 2, 0);
+        ((CharacterController)GetComponent(typeof(CharacterController))).height -= crouchDrop;
+        ((CharacterController)GetComponent(typeof(CharacterController))).center -= new Vector3(0, crouchDrop / 2, 0);
         crouching = true;
     }
 
     public virtual void stopCrouching()
     {
         crouching = false;
-        ((CharacterController)GetComponent(typeof(CharacterController))).height += crouchHeight;
-        ((CharacterController)GetComponent(typeof(CharacterController))).center += new Vector3(0, crouchHeight / 2, 0);
+        ((CharacterController)GetComponent(typeof(CharacterController))).height += crouchDrop;
+        ((CharacterController)GetComponent(typeof(CharacterController))).center += new Vector3(0, crouchDrop / 2, 0);
     }
 }
