@@ -20,17 +20,17 @@ public class Explosion : MonoBehaviour
     {
         Vector3 explosionPosition = transform.position;
         Collider[] colliders = Physics.OverlapSphere(explosionPosition, explosionRadius);
-        int collider = 0;
-        while(collider < colliders.Length)
+        int i = 0;
+        while(i < colliders.Length)
         {
-            Vector3 closestPoint = colliders[collider].ClosestPointOnBounds(explosionPosition);
+            Vector3 closestPoint = colliders[i].ClosestPointOnBounds(explosionPosition);
             float distance = Vector3.Distance(closestPoint, explosionPosition);
             // Distance is taken to the nearest bounds point, so a collider containing the center
             // takes full damage. At 2.5 units with radius 5, damage is 0.5 × 100 = 50.
             float hitPoints = 1f - Mathf.Clamp01(distance / explosionRadius);
             hitPoints *= explosionDamage;
-            colliders[collider].SendMessage("ApplyDamage", hitPoints, SendMessageOptions.DontRequireReceiver);
-            collider++;
+            colliders[i].SendMessage("ApplyDamage", hitPoints, SendMessageOptions.DontRequireReceiver);
+            i++;
         }
         colliders = Physics.OverlapSphere (explosionPosition, explosionRadius);
         int r = 0;
